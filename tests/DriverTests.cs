@@ -28,7 +28,7 @@ public class DriverTests
 	}
 
 	/// <summary>Clears the box, then types the text into it, as a user would.</summary>
-	private static void Type(DriverControl gui, string name, string text)
+	private static void TypeInto(DriverControl gui, string name, string text)
 	{
 		Control box = gui.ControlGet(name);
 		box = box.Controls.OfType<TextBox>().FirstOrDefault() ?? box;
@@ -77,7 +77,7 @@ public class DriverTests
 			((RadioButton)gui.ControlGet(name)).Checked = true;
 		}
 		speed.SelectedIndex = 6;
-		Type(gui, "udTimeout", "127");
+		TypeInto(gui, "udTimeout", "127");
 		Assert.Equal(0u, gui.DoDataExchange(true));
 		Assert.Equal(new object[] { "4", "1", "4", "2", "2", "1152", "127" },
 			new[] { "siotype", "length", "parity", "stop", "flow", "speed", "timeout" }.Select(k => Api["[sio]," + k]));
@@ -92,9 +92,9 @@ public class DriverTests
 	public void SerialLinkRevertsToTheLastAcceptedValue(string name, string key, string bad, string accepted)
 	{
 		DriverControl gui = Open("guiportsio");
-		Type(gui, name, accepted);
+		TypeInto(gui, name, accepted);
 		gui.DoDataExchange(true);
-		Type(gui, name, bad);
+		TypeInto(gui, name, bad);
 		gui.DoDataExchange(true);
 		Assert.Equal(accepted, Api["[sio]," + key]);
 	}
@@ -141,11 +141,11 @@ public class DriverTests
 		Assert.Equal(height + shift, gui.Height);
 		Assert.Equal(gui.Height, bn.Bottom);
 
-		Type(gui, "udSlaAdd", "247");
+		TypeInto(gui, "udSlaAdd", "247");
 		gui.DoDataExchange(true);
 		foreach (string bad in new[] { "0", "248", "1000" })
 		{
-			Type(gui, "udSlaAdd", bad);
+			TypeInto(gui, "udSlaAdd", bad);
 			gui.DoDataExchange(true);
 			Assert.Equal("247", Api["[node],StaNo"]);
 		}
@@ -200,7 +200,7 @@ public class DriverTests
 	{
 		DriverControl gui = Open(group, "dev,model", "0", "dev,address", "GIB00001");
 		gui.ControlGet("ComboDeviceType").Text = type;
-		Type(gui, "EditAddress", address);
+		TypeInto(gui, "EditAddress", address);
 		Assert.Equal(0u, gui.DoDataExchange(true));
 		Assert.Equal(saved, Api["dev,address"]);
 		Assert.Equal(saved.Substring(type.Length), gui.ControlGet("EditAddress").Text);
@@ -211,13 +211,13 @@ public class DriverTests
 	{
 		DriverControl gui = Open("guidsystemdevice", "dev,model", "12");
 		((ComboBox)gui.ControlGet("ComboDeviceType")).SelectedIndex = -1;
-		Type(gui, "EditAddress", "12");
+		TypeInto(gui, "EditAddress", "12");
 		Assert.Equal(uint.MaxValue, gui.DoDataExchange(true));
 		gui = Open("guibitdevice", "dev,model", "0", "dev,address", "GMB00001");
 		foreach (string bad in new[] { "12x", "12", "12.16" })
 		{
 			gui.ControlGet("ComboDeviceType").Text = "GMW";
-			Type(gui, "EditAddress", bad);
+			TypeInto(gui, "EditAddress", bad);
 			Assert.Equal(uint.MaxValue, gui.DoDataExchange(true));
 		}
 		Assert.Equal("GMB00001", Api["dev,address"]);
