@@ -25,7 +25,7 @@ namespace ComSystem.BaseClasses.EditDriver
 		protected Hashtable m_TitleTbl = new Hashtable();
 		protected bool m_IsSummary;
 		private readonly List<string> m_Summary = new List<string>();
-		// Keys this panel has exchanged, which SetDefaultValue puts back.
+		// Keys this panel has exchanged.
 		private readonly List<string> m_Keys = new List<string>();
 
 		public event EventHandler Closed;
@@ -147,7 +147,10 @@ namespace ComSystem.BaseClasses.EditDriver
 			}
 		}
 
-		/// <summary>Puts the defaults of the panel's settings back; when update, loads them.</summary>
+		/// <summary>
+		/// Puts back the defaults of the panel's settings (those it has exchanged or titled); when
+		/// update, loads them.
+		/// </summary>
 		protected void SetDefaultValue(bool update)
 		{
 			foreach (DictionaryEntry entry in ComSystem.BaseClasses.DriverAPI.Defaults)
