@@ -60,8 +60,9 @@ namespace ComSystem.BaseClasses
 			{
 				return 1;
 			}
+			Dictionary<string, int> devices = Devices(model);
 			string name = null;
-			foreach (string candidate in Devices(model).Keys)
+			foreach (string candidate in devices.Keys)
 			{
 				if (text.StartsWith(candidate, StringComparison.Ordinal) && (name == null || candidate.Length > name.Length))
 				{
@@ -72,7 +73,7 @@ namespace ComSystem.BaseClasses
 			{
 				return 1;
 			}
-			int code = Devices(model)[name];
+			int code = devices[name];
 			bool needBit = bit && code < 128;
 			string[] parts = text.Substring(name.Length).Split('.');
 			ushort number;

@@ -11,11 +11,12 @@ namespace ComSystem.BaseClasses.EditDriver
 
 		public ComSystem.BaseClasses.DriverAPI DriverAPIs(uint DriverID)
 		{
-			if (!m_Apis.ContainsKey(DriverID))
+			ComSystem.BaseClasses.DriverAPI api;
+			if (!m_Apis.TryGetValue(DriverID, out api))
 			{
-				m_Apis[DriverID] = new ComSystem.BaseClasses.DriverAPI();
+				api = m_Apis[DriverID] = new ComSystem.BaseClasses.DriverAPI();
 			}
-			return m_Apis[DriverID];
+			return api;
 		}
 
 		public virtual IDriverControl NewGUI(uint DriverID, string Group)
