@@ -114,8 +114,8 @@ namespace ComSystem.Drivers.YAS_MEMS
 			// start.
 			if (ud.Text.Length < 4)
 			{
-				uint tempval = UInt32.Parse(ud.Text);
-				if (bSave == true && (tempval < 1 || tempval > 127))
+				uint tempval;
+				if (bSave == true && (!UInt32.TryParse(ud.Text, out tempval) || tempval < 1 || tempval > 127))
 				{
 					ud.Text = decTimeoutOldVal.ToString();
 					ud.Value =decTimeoutOldVal;
@@ -135,9 +135,9 @@ namespace ComSystem.Drivers.YAS_MEMS
 			ud = (NumericUpDown)ControlGet("udRetry");
 			if (ud.Text.Length < 4)
 			{
-				uint tempval = UInt32.Parse(ud.Text);
+				uint tempval;
 				// Retry allows 0–255; a uint has no negative case to check.
-				if (bSave == true && (tempval > 255))
+				if (bSave == true && (!UInt32.TryParse(ud.Text, out tempval) || tempval > 255))
 				{
 					ud.Text = decRetryOldVal.ToString();
 					ud.Value =decRetryOldVal;
@@ -155,8 +155,8 @@ namespace ComSystem.Drivers.YAS_MEMS
 			ud = (NumericUpDown)ControlGet("udTxWait");
 			if (ud.Text.Length < 4)
 			{
-				uint tempval = UInt32.Parse(ud.Text);
-				if (bSave == true && (tempval > 255))
+				uint tempval;
+				if (bSave == true && (!UInt32.TryParse(ud.Text, out tempval) || tempval > 255))
 				{
 					ud.Text = decTxWaitOldVal.ToString();
 					ud.Value =decTxWaitOldVal;

@@ -264,16 +264,16 @@ namespace ComSystem.Drivers.YAS_MEMS
             }
 
             // Text of four or more characters is rejected without parsing, which also keeps
-            // UInt32.Parse away from long input. Shorter text is checked against 1..247 only on
+            // UInt32.TryParse away from long input. Shorter text is checked against 1..247 only on
             // save; bad text is reverted to the last accepted value.
             if (udSlaAdd.Text.Length < 4)
             {
-                // Text that is not a number (for example empty or "-5") makes UInt32.Parse throw.
-                // That exception is not caught here and leaves DoDataExchange.
-                UInt32 ret_val = UInt32.Parse(this.udSlaAdd.Text);
+                // Text that is not a number (for example empty or "-5") is bad text as well.
+                UInt32 ret_val;
+                bool is_num = UInt32.TryParse(this.udSlaAdd.Text, out ret_val);
                 if (bSave)
                 {
-                    if ((ret_val < 1) || (247 < ret_val))
+                    if (!is_num || (ret_val < 1) || (247 < ret_val))
                     {
                         udSlaAdd.Text = decSlaAddOldVal.ToString();
                         udSlaAdd.Value = decSlaAddOldVal;

@@ -89,6 +89,9 @@ public class DriverTests
 	[InlineData("udRetry", "retry", "256", "255")]
 	[InlineData("udTxWait", "txwait", "256", "255")]
 	[InlineData("udTxWait", "txwait", "1000", "255")]
+	[InlineData("udTimeout", "timeout", "", "127")]
+	[InlineData("udRetry", "retry", "-", "255")]
+	[InlineData("udTxWait", "txwait", "", "255")]
 	public void SerialLinkRevertsToTheLastAcceptedValue(string name, string key, string bad, string accepted)
 	{
 		DriverControl gui = Open("guiportsio");
@@ -97,6 +100,9 @@ public class DriverTests
 		TypeInto(gui, name, bad);
 		gui.DoDataExchange(true);
 		Assert.Equal(accepted, Api["[sio]," + key]);
+		TypeInto(gui, name, bad);
+		gui.DoDataExchange(false);
+		Assert.Equal(accepted, gui.ControlGet(name).Text);
 	}
 
 	[Theory]
@@ -143,7 +149,7 @@ public class DriverTests
 
 		TypeInto(gui, "udSlaAdd", "247");
 		gui.DoDataExchange(true);
-		foreach (string bad in new[] { "0", "248", "1000" })
+		foreach (string bad in new[] { "0", "248", "1000", "", "x" })
 		{
 			TypeInto(gui, "udSlaAdd", bad);
 			gui.DoDataExchange(true);
