@@ -270,10 +270,9 @@ namespace ComSystem.Drivers.YAS_MEMS
             {
                 // Text that is not a number (for example empty or "-5") is bad text as well.
                 UInt32 ret_val;
-                bool is_num = UInt32.TryParse(this.udSlaAdd.Text, out ret_val);
                 if (bSave)
                 {
-                    if (!is_num || (ret_val < 1) || (247 < ret_val))
+                    if (!UInt32.TryParse(this.udSlaAdd.Text, out ret_val) || (ret_val < 1) || (247 < ret_val))
                     {
                         udSlaAdd.Text = decSlaAddOldVal.ToString();
                         udSlaAdd.Value = decSlaAddOldVal;
