@@ -267,8 +267,7 @@ namespace ComSystem.Drivers.YAS_MEMS
 
 			try
 			{
-				object	tmp = m_api["dev,model"];
-				ushort	usModel = Convert.ToUInt16(tmp);
+				ushort	usModel = Convert.ToUInt16(m_api["dev,model"]);
 				string strText;
 				string strMask="0000000";
 
@@ -288,9 +287,9 @@ namespace ComSystem.Drivers.YAS_MEMS
 						bBit = true;	// ビットデバイス
 					}
 
-					if ((uint)0 == m_api.StringToDeviceItem(usModel,strText,ref bAddress,bBit))
+					if (0 == m_api.StringToDeviceItem(usModel,strText,ref bAddress,bBit))
 					{
-						if ((uint)0 == m_api.DeviceItemToString(usModel,bAddress,ref strText,bBit))
+						if (0 == m_api.DeviceItemToString(usModel,bAddress,ref strText,bBit))
 						{
 							// Little-endian type code: byte 2 is the low byte, so 0xA0 and 0x00
 							// give 160.
@@ -342,7 +341,7 @@ namespace ComSystem.Drivers.YAS_MEMS
 						bBit = true;	// ビットデバイス
 					}
 
-					if ((uint)0 == m_api.StringToDeviceItem(usModel,strText,ref bAddress,bBit))
+					if (0 == m_api.StringToDeviceItem(usModel,strText,ref bAddress,bBit))
 					{
 						m_api.DeviceItemToString(usModel,bAddress,ref strText,bBit);
 						usType = (ushort)(bAddress[2] | (bAddress[3]<<8));
@@ -360,9 +359,9 @@ namespace ComSystem.Drivers.YAS_MEMS
 
 					// When the stored address cannot be shown, store the model's default for the
 					// group and exchange again with it.
-					if ((uint)0 == m_api.GetDefaultAddress(usModel, bDevGroup, ref bAddress))
+					if (0 == m_api.GetDefaultAddress(usModel, bDevGroup, ref bAddress))
 					{
-						if ((uint)0 == m_api.DeviceItemToString(usModel, bAddress,ref strText,bBit))
+						if (0 == m_api.DeviceItemToString(usModel, bAddress,ref strText,bBit))
 						{
 							m_api["dev,address"] = strText;
 							return	DoDataExchange( bSave );
@@ -375,8 +374,7 @@ namespace ComSystem.Drivers.YAS_MEMS
 				return (uint.MaxValue);
 			}
 
-			// Equal to uint.MaxValue, so every failure returns the same value.
-			return (unchecked ((uint) -1));
+			return (uint.MaxValue);
 		}
 	}
 }
