@@ -15,8 +15,8 @@ namespace ComSystem.Drivers.YAS_MEMS
 		/// Last accepted values, which an out-of-range or over-long entry reverts to. Send wait
 		/// starts at zero.
 		/// </summary>
-		private decimal decTimeoutOldVal = (decimal) 3;
-		private decimal decRetryOldVal = (decimal) 2;
+		private decimal decTimeoutOldVal = 3;
+		private decimal decRetryOldVal = 2;
 		private decimal decTxWaitOldVal;
 		/// <summary> 
 		/// 必要なデザイナ変数です。
@@ -30,7 +30,6 @@ namespace ComSystem.Drivers.YAS_MEMS
 
 			ComboBox cs;
 			Button bn;
-			Point pt;
 
 			cs = (ComboBox) ControlGet("cbSpeed");
 			cs.Items.Clear();
@@ -46,8 +45,7 @@ namespace ComSystem.Drivers.YAS_MEMS
 			bn = (Button) ControlGet("bnDefault");
 			// Puts the button's bottom-right corner on the panel's. It needs Size from
 			// InitializeComponent, so it must run after it.
-			pt = new Point(Size.Width-bn.Size.Width,Size.Height-bn.Size.Height);
-			bn.Location = pt;
+			bn.Location = new Point(Size.Width-bn.Size.Width,Size.Height-bn.Size.Height);
 		}
 		/// <summary> 
 		/// 使用中のリソースをすべてクリーンアップします。
