@@ -53,8 +53,8 @@ namespace ComSystem.Drivers.YAS_MEMS
             cbSeries.Items.Add(strName);
             // The titles shown next to the model and station-number keys are taken from the label
             // texts.
-            m_TitleTbl[String.Format("[node],{0}", "model")] = lbSeries.Text;
-            m_TitleTbl[String.Format("[node],{0}", "StaNo" )] = lbSlaAdd.Text;
+            m_TitleTbl["[node],model"] = lbSeries.Text;
+            m_TitleTbl["[node],StaNo"] = lbSlaAdd.Text;
 
             // Hidden and unchecked by default, so a save keeps one-digit models (1/2) as they are
             // unless the user reveals the box with Shift+X.
@@ -221,7 +221,7 @@ namespace ComSystem.Drivers.YAS_MEMS
                 }
                 if (bSave)
                 {
-                    int model = int.Parse(m_api[String.Format("[node],{0}", "model")].ToString());
+                    int model = int.Parse(m_api["[node],model"].ToString());
                     // The notice appears only when a model loaded as 1 or 2 is saved as 11 or 12.
                     // Example: iOldModel 2 with the Update box checked saves "12" and shows the
                     // message once.
@@ -256,10 +256,10 @@ namespace ComSystem.Drivers.YAS_MEMS
 
                 // Without the series selector, model is forced to 0 and the fixed lbSeriesMP text
                 // is used as its summary.
-                m_api[String.Format("[node],{0}", "model")] = 0;
+                m_api["[node],model"] = 0;
                 if (m_IsSummary)
                 {
-                    AddSummary(String.Format("[node],{0}", "model"), lbSeriesMP.Text);
+                    AddSummary("[node],model", lbSeriesMP.Text);
                 }
             }
 
@@ -284,7 +284,7 @@ namespace ComSystem.Drivers.YAS_MEMS
                 udSlaAdd.Text = decSlaAddOldVal.ToString();
                 udSlaAdd.Value = decSlaAddOldVal;
             }
-            this.DDX_Text(bSave, udSlaAdd, String.Format("[node],{0}", "StaNo"));
+            this.DDX_Text(bSave, udSlaAdd, "[node],StaNo");
 
             // Remember the value that was just exchanged. It becomes the fallback for the next
             // invalid entry, starting from 1.
@@ -304,7 +304,7 @@ namespace ComSystem.Drivers.YAS_MEMS
                     switch (cbSeries.SelectedIndex)
                     {
                         case 0:
-                            m_api[String.Format("[node],{0}", "model")] = "0"; break;
+                            m_api["[node],model"] = "0"; break;
                         case 1:
                             // The panel keeps the two-digit code (11) when the loaded model was 0,
                             // 11 or 12, or when cbSeriesUpdate is checked. Otherwise it keeps the
@@ -312,22 +312,22 @@ namespace ComSystem.Drivers.YAS_MEMS
                             // opts in.
                             if (iOldModel == 0 || iOldModel == 11 || iOldModel == 12 || cbSeriesUpdate.Checked)
                             {
-                                m_api[String.Format("[node],{0}", "model")] = "11"; break;
+                                m_api["[node],model"] = "11"; break;
                             }
                             else
                             {
-                                m_api[String.Format("[node],{0}", "model")] = "1"; break;
+                                m_api["[node],model"] = "1"; break;
                             }
 
                         case 2:
                             if (iOldModel == 0 || iOldModel == 11 || iOldModel == 12 || cbSeriesUpdate.Checked)
                             {
-                                m_api[String.Format("[node],{0}", "model")] = "12";
+                                m_api["[node],model"] = "12";
                                 break;
                             }
                             else
                             {
-                                m_api[String.Format("[node],{0}", "model")] = "2";
+                                m_api["[node],model"] = "2";
                                 break;
                             }
                     }
@@ -337,7 +337,7 @@ namespace ComSystem.Drivers.YAS_MEMS
                     // A missing or non-numeric model makes int.Parse throw. The empty catch below
                     // swallows that, so the combo selection and the summary entry are skipped
                     // without any error.
-                    int model = int.Parse(m_api[String.Format("[node],{0}", "model")].ToString());
+                    int model = int.Parse(m_api["[node],model"].ToString());
                     // Record the model as loaded, before the modulo. The save branch and the
                     // Shift+X handler compare against this raw value (1/2 versus 11/12).
                     iOldModel = model;
@@ -348,7 +348,7 @@ namespace ComSystem.Drivers.YAS_MEMS
 
                     if ((m_IsSummary) && (this.cbSeries.Visible))
                     {
-                        AddSummary(String.Format("[node],{0}", "model"), cbSeries.SelectedItem.ToString());
+                        AddSummary("[node],model", cbSeries.SelectedItem.ToString());
                     }
                 }
             }
