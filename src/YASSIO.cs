@@ -38,19 +38,14 @@ namespace ComSystem.Drivers.YAS_MEMS
 			InitializeComponent();
 			Group = "guimachinesio";
 
-			string	strName;
-
             string strResName = String.Format("{0}.String", this.GetType().Namespace);
             ResourceManager rm = new ResourceManager(strResName, System.Reflection.Assembly.GetExecutingAssembly());
 			// The combo order must match the indexes DDX_Combo_Model uses: index 0/1/2 correspond
 			// to model codes 0, 1 or 11, and 2 or 12.
-			strName	= rm.GetString("Series0");
-            cbSeries.Items.Add(strName);
-            strName	= rm.GetString("Series1");
-            cbSeries.Items.Add(strName);
+            cbSeries.Items.Add(rm.GetString("Series0"));
+            cbSeries.Items.Add(rm.GetString("Series1"));
 
-            strName = rm.GetString("Series2");
-            cbSeries.Items.Add(strName);
+            cbSeries.Items.Add(rm.GetString("Series2"));
             // The titles shown next to the model and station-number keys are taken from the label
             // texts.
             m_TitleTbl["[node],model"] = lbSeries.Text;
@@ -190,34 +185,21 @@ namespace ComSystem.Drivers.YAS_MEMS
                 // the shift is never applied twice.
                 if (lbSlaAddCtl.Location == lbSeriesChangeCtl.Location)
                 {
-                    Size sz_r;
-
                     // (1) lbSlaAdd
-                    Point pt = lbSlaAddCtl.Location;
                     lbSeriesChangeCtl.Location = lbSlaAddCtl.Location;
-                    pt = lbSlaAddCtl.Location;
-                    pt = new Point(pt.X, lbSlaAddCtl.Location.Y + lbSeriesChange.Size.Height);
-                    lbSlaAddCtl.Location = pt;
+                    lbSlaAddCtl.Location = new Point(lbSlaAddCtl.Location.X, lbSlaAddCtl.Location.Y + lbSeriesChange.Size.Height);
 
                     // (2) udSlaAdd
-                    pt = udSlaAddCtl.Location;
-                    pt = new Point(pt.X, udSlaAddCtl.Location.Y + lbSeriesChange.Size.Height);
-                    udSlaAddCtl.Location = pt;
+                    udSlaAddCtl.Location = new Point(udSlaAddCtl.Location.X, udSlaAddCtl.Location.Y + lbSeriesChange.Size.Height);
 
                     // (3) cbSeriesUpdate
-                    pt = cbSeriesUpdate.Location;
-                    pt = new Point(pt.X, cbSeriesUpdate.Location.Y + lbSeriesChange.Size.Height);
-                    cbSeriesUpdate.Location = pt;
+                    cbSeriesUpdate.Location = new Point(cbSeriesUpdate.Location.X, cbSeriesUpdate.Location.Y + lbSeriesChange.Size.Height);
 
                     // (4) bnDefault
-                    pt = bnDefaultCtl.Location;
-                    pt = new Point(pt.X, bnDefaultCtl.Location.Y + lbSeriesChange.Size.Height);
-                    bnDefaultCtl.Location = pt;
-                    sz_r = this.Size;
+                    bnDefaultCtl.Location = new Point(bnDefaultCtl.Location.X, bnDefaultCtl.Location.Y + lbSeriesChange.Size.Height);
                     // Grow the panel by the same height the four controls moved down, so the
                     // lowest control (bnDefault) stays inside the visible area.
-                    sz_r = new Size(sz_r.Width, (this.Size.Height + lbSeriesChange.Size.Height));
-                    this.Size = sz_r;
+                    this.Size = new Size(this.Size.Width, this.Size.Height + lbSeriesChange.Size.Height);
                 }
                 if (bSave)
                 {
@@ -242,12 +224,8 @@ namespace ComSystem.Drivers.YAS_MEMS
                 // leaving that layout.
                 if (cbSeries.Visible)
                 {
-                    Size sz_r = this.Size;
-                    sz_r = new Size(sz_r.Width, (this.Size.Height - cbSeriesUpdate.Size.Height));
-                    this.Size = sz_r;
-                    sz_r = this.Size;
-                    Point pt_r = new Point(sz_r.Width - bnDefault.Size.Width, (this.Size.Height - bnDefault.Size.Height));
-                    bnDefault.Location = pt_r;
+                    this.Size = new Size(this.Size.Width, this.Size.Height - cbSeriesUpdate.Size.Height);
+                    bnDefault.Location = new Point(this.Size.Width - bnDefault.Size.Width, this.Size.Height - bnDefault.Size.Height);
                 }
                 ControlShow("cbSeries", false);
                 ControlShow("lbSeriesMP", true);
@@ -376,11 +354,9 @@ namespace ComSystem.Drivers.YAS_MEMS
                     {
                         ControlShow("cbSeriesUpdate", true);
 
-                        Size sz_r = this.Size;
                         // Re-anchor bnDefault to the bottom-right corner of the panel after
                         // cbSeriesUpdate appears.
-                        Point pt_r = new Point(sz_r.Width - bnDefault.Size.Width, (this.Size.Height - bnDefault.Size.Height));
-                        bnDefault.Location = pt_r;
+                        bnDefault.Location = new Point(this.Size.Width - bnDefault.Size.Width, this.Size.Height - bnDefault.Size.Height);
                     }
                 }
             }
