@@ -398,25 +398,24 @@ namespace ComSystem.Drivers.YAS_MEMS
         public override IDriverControl NewGUI(UInt32 DriverID, string Group)
 		{
 			IDriverControl	retval	= null;
-			string			strGroup= Group;
 
-            if (strGroup == "guiportsio")
+            if (Group == "guiportsio")
 			{
                 retval = new PortSIOControl();
             }
-			else if(strGroup == "guimachinesio")
+			else if(Group == "guimachinesio")
 			{
                 retval = new MachineSIOControl();
 			}
-            else if (strGroup == "guibitdevice")
+            else if (Group == "guibitdevice")
             {
                 retval = new DeviceControl();
             }
-            else if (strGroup == "guiworddevice")
+            else if (Group == "guiworddevice")
             {
                 retval = new DeviceControl();
             }
-            else if (strGroup == "guidsystemdevice")
+            else if (Group == "guidsystemdevice")
             {
                 retval = new DeviceControl();
             }
