@@ -241,9 +241,8 @@ namespace ComSystem.Drivers.YAS_MEMS
                 }
             }
 
-            // Text of four or more characters is rejected without parsing, which also keeps
-            // UInt32.TryParse away from long input. Shorter text is checked against 1..247 only on
-            // save; bad text is reverted to the last accepted value.
+            // Text of four or more characters is rejected without parsing. Shorter text is checked
+            // against 1..247 only on save; bad text is reverted to the last accepted value.
             if (udSlaAdd.Text.Length < 4)
             {
                 // Text that is not a number (for example empty or "-5") is bad text as well.
